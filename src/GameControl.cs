@@ -12,8 +12,8 @@ public class GameControl : MonoBehaviour {
 	
 	
 				// Camera Scripts.
-	public camFollow camScript;
-	public camFollow senScript;
+	public CameraSwingman camScript;
+	public CameraSwingman senScript;
 
 
 				// Levels - general.

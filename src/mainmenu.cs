@@ -49,6 +49,7 @@ public class MainMenu : MonoBehaviour {
 	}
 
 	public void clickBanner(string url){
+		Application.OpenURL(url);
 	}
 
 	public void exitGame(){
