@@ -13,6 +13,10 @@ public static class Scenes {
 			int level = n;
 			Host.scenes["level" + n] = () => Level(level, false);
 		}
+		for (int n = 1; n <= 3; n++) {
+			int level = n;
+			Host.scenes["levelN" + n] = () => LevelN(level);
+		}
 	}
 
 	static GameObject Obj(string name, GameObject parent = null, string tag = "Untagged", bool active = true, float x = 0, float y = 0, float z = 0) {
@@ -178,5 +182,47 @@ public static class Scenes {
 		Trigger("tunnel", "Untagged", 100);
 		Obj("fps").AddComponent<FPSDisplay>();
 		return car;
+	}
+
+	// Odd levels are driving ones, even ones racing.
+	static void LevelN(int n) {
+		GameObject canvas = Obj("Canvas");
+		GameControl gc = Obj("GameControl", canvas).AddComponent<GameControl>();
+		gc.level = n;
+		gc.lvlType = 1 - n % 2;
+		gc.pnlStart = Obj("pnlStart", canvas);
+		gc.txtStart = Txt("txtStart", gc.pnlStart);
+		gc.pnlPause = Obj("pnlPause", canvas, active: false);
+		gc.pnlFinish = Obj("pnlFinish", canvas, active: false);
+		gc.txtFinish = Txt("txtFinish", gc.pnlFinish, "Stage complete");
+		gc.btnNextLvl = Obj("btnNextLvl", gc.pnlFinish);
+		gc.objTimer = Obj("timer", canvas);
+		gc.txtTime = Txt("txtTime", gc.objTimer, "0:00.0");
+		gc.pnlC1 = Obj("pnlC1", canvas);
+		gc.pnlC2 = Obj("pnlC2", canvas);
+		UIButton[] buttons = new[] { "FW", "BW", "L", "R" }.Select(pos => {
+			UIButton b = Obj("btn" + pos, canvas).AddComponent<UIButton>();
+			b.inputPos = pos;
+			return b;
+		}).ToArray();
+		gc.btnUD = new[] { buttons[0].gameObject, buttons[1].gameObject };
+		GameObject slider = Obj("sldPower", canvas);
+		slider.AddComponent<RectTransform>();
+		gc.sldIPW = slider.AddComponent<Slider>();
+		gc.sldIPW.value = 1;
+		gc.sndWP = Obj("sndWP").AddComponent<AudioSource>();
+
+		GameObject car = Obj("playerCar", null, "CAR");
+		car.AddComponent<Collider>();
+		car.AddComponent<Rigidbody>();
+		gc.plrCar = car.AddComponent<carDriver>();
+		gc.plrCar.sndEngine = car.AddComponent<AudioSource>();
+		// The engine sound plays from the start.
+		gc.plrCar.sndEngine.Play();
+		gc.waypoints = Enumerable.Range(1, 4).Select(i => Trigger("wp" + i, "Untagged", 40 * (i - 1), i == 3 ? 30 : 0)).Select(wp => wp.AddComponent<wayPoint>()).ToArray();
+		foreach (wayPoint wp in gc.waypoints.Skip(1)) wp.gameObject.SetActive(false);
+		gc.camScript = Obj("Main Camera", y: 1, z: -2).AddComponent<CameraSwingman>();
+		gc.camScript.gameObject.AddComponent<Camera>();
+		gc.senScript = Obj("sensor").AddComponent<CameraSwingman>();
 	}
 }
