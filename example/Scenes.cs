@@ -16,6 +16,7 @@ public static class Scenes {
 		for (int n = 1; n <= 3; n++) {
 			int level = n;
 			Host.scenes["levelN" + n] = () => LevelN(level);
+			Host.scenes["freeroam" + n] = () => Freeroam(level);
 		}
 	}
 
@@ -115,6 +116,21 @@ public static class Scenes {
 			td.leftBtn = TouchButton("btnLeft", mc.LeftOrRight, 1260, 120);
 			td.rightBtn = TouchButton("btnRight", mc.LeftOrRight, 1480, 120);
 		}
+	}
+
+	// A free level, its menus drawn on the GUI.
+	static void Freeroam(int n) {
+		GameObject canvas = Obj("Canvas");
+		GameObject general = Obj("GENERAL", canvas);
+		general.AddComponent<AudioSource>();
+		MainControl1 mc = general.AddComponent<MainControl1>();
+		Inspector(mc);
+		mc.level = n;
+		mc.levelType = "free";
+		mc.showTime = Txt("txtTime", canvas);
+		mc.PauseMianBan = Obj("PausePanel", canvas);
+		mc.EndMianBan = Obj("EndPanel", canvas);
+		mc.carScript = World();
 	}
 
 	static GUITexture Pad<T>(string name) where T : MonoBehaviour, new() {

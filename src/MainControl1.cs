@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using static MainControl;
 
 public class MainControl1 : MonoBehaviour {
 	
@@ -14,7 +15,6 @@ public class MainControl1 : MonoBehaviour {
 	private int minutes;
 	private float seconds;
 	private string secondsDisp;
-	public static bool START, PAUSE, END, FAIL;
 	//PUBLIC GUI STYLES
 	public GUIStyle msgBgStyle, msgBtnStyle, hudTime, timeBoardSt;
 	public GUIStyle textStyle;
@@ -30,8 +30,8 @@ public class MainControl1 : MonoBehaviour {
 	//***THIS FUNCTION CREATES A SINGLETON***
 	void Awake()
 	{
-		// The most recently awakened instance wins. The static flags are shared by every instance
-		// and reset in Start.
+		// The most recently awakened instance wins. The state flags are MainControl's, shared with
+		// Car, Finish and CameraSwingman, and reset in Start.
 		mc = this;
 	}
 	
