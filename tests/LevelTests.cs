@@ -215,7 +215,7 @@ public class LevelTests : Game {
 		GameObject boom = Host.objects.Single(o => o.name == "explosion(Clone)");
 		Assert.Equal(70, boom.transform.position.z);
 		Do("enter car FAIL", "hit car FAIL");
-		Assert.Single(Host.objects.Where(o => o.name == "explosion(Clone)"));
+		Assert.Single(Host.objects, o => o.name == "explosion(Clone)");
 	}
 
 	[Fact]

@@ -30,7 +30,7 @@ public class MenuTests : Game {
 	public void The_menu_opens_on_its_first_panel_with_one_banner_and_music() {
 		Assert.True(Shown("pnlMain"));
 		Assert.False(Shown("pnlStages") || Shown("pnlOptions"));
-		Assert.Single(new[] { "btnB1", "btnB2", "btnB3" }.Where(b => Shown(b)));
+		Assert.Single(new[] { "btnB1", "btnB2", "btnB3" }, b => Shown(b));
 		Assert.True(Get<AudioSource>("MainMenu").isPlaying);
 		Do("click MainMenu setMenuPanel 2");
 		Assert.True(Shown("pnlStagesN"));
