@@ -8,8 +8,8 @@ public class AR_bar : MonoBehaviour {
 	public float AntiRoll = 5000.0f;
 
 	/// <summary>
-	/// Overwrites AntiRoll every frame, so the inspector value lasts only until the first Update:
-	/// 50 above 5 m/s, otherwise 0, which turns the bar off at low speed.
+	/// Overwrites AntiRoll every physics step, so the inspector value lasts only until the first
+	/// FixedUpdate: 50 above 5 m/s, otherwise 0, which turns the bar off at low speed.
 	/// </summary>
 	void speedCalc () {
 		if (RB.velocity.magnitude > 5f)
@@ -28,7 +28,7 @@ public class AR_bar : MonoBehaviour {
 		RB = GetComponent<Rigidbody>();
 	}
 
-    private void Update()
+    private void FixedUpdate()
     {
 		speedCalc();
 		WheelController.WheelHit hit;

@@ -435,8 +435,10 @@ public class Car : MonoBehaviour {
                 if (Input.acceleration.x > 0.1f || Input.acceleration.x < -0.1f) {
                     if (Input.acceleration.x * DATA.gd.optSteerRate * 25 > 21) {
                         wfl.steerAngle = 21;
+                        wfr.steerAngle = 21;
                     } else if (Input.acceleration.x * DATA.gd.optSteerRate * 25 < -21) {
                         wfl.steerAngle = -21;
+                        wfr.steerAngle = -21;
                     } else {
                         wfl.steerAngle = Input.acceleration.x * DATA.gd.optSteerRate * 16;
                         wfr.steerAngle = Input.acceleration.x * DATA.gd.optSteerRate * 16;
@@ -482,18 +484,19 @@ public class Car : MonoBehaviour {
 
 
     /// <summary>
-    /// A second boost waits for the running one rather than stacking. Each lasts 2 s at torque 45
-    /// and cap 25, then sets 30 and 20.
+    /// A second boost waits for the running one rather than stacking. Each lasts 2 s at 1.5 times
+    /// the torque (45 off ice) and cap 25, then restores the torque and sets cap 20.
     /// </summary>
     IEnumerator yldBoost() {
         while (isBoosting) {
             yield return null;
         }
         isBoosting = true;
-        torque = 45;
+        int baseTorque = torque;
+        torque = baseTorque * 3 / 2;
         maxSpeed = 25;
         yield return new WaitForSeconds(2);
-        torque = 30;
+        torque = baseTorque;
         maxSpeed = 20;
         isBoosting = false;
     }

@@ -193,7 +193,7 @@ public class GameControl : MonoBehaviour {
 				PAUSE=true;
 				plrCar.sndEngine.Stop();
 		}
-		else {
+		else if(PAUSE) {
 				// Unpausing restores 0.8 rather than 1, the same slowed scale the rest of the game
 				// runs at.
 				Time.timeScale=0.8f;
@@ -204,6 +204,7 @@ public class GameControl : MonoBehaviour {
 	}
 	
 	public void startLevel() {
+		Time.timeScale=0.8f;
 		pnlStart.SetActive(false);
 		START=false;
 	}	
@@ -288,6 +289,7 @@ public class GameControl : MonoBehaviour {
 			// Rounded to tenths for display. Example: 75.37 gives minutes 1 and seconds 15.4,
 			// shown as "1:15.4"; 63.0 gives "1:03.0".
 			seconds = Mathf.Round(seconds*10f)/10f;
+			if(seconds>=60) { minutes++; seconds=0; }
 			
 			secondsDisp = seconds.ToString();
 			if(seconds<10) secondsDisp="0"+secondsDisp;

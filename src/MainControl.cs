@@ -156,6 +156,7 @@ public class MainControl : MonoBehaviour {
 			minutes = (int)gameTime / 60;
 			seconds = gameTime % 60;
 			seconds = Mathf.Round(seconds*10) / 10;
+			if(seconds>=60) { minutes++; seconds=0; }
 			secondsDisp = seconds.ToString();
 			if(seconds<10) secondsDisp="0"+secondsDisp;
 			if( seconds % 1 == 0)  secondsDisp+=".0";
@@ -268,6 +269,7 @@ public class MainControl : MonoBehaviour {
 	public void start_play(){
 		Time.timeScale = 0.8f;
 		START=false;
+		PAUSE=false;
 		
 		carScript.audioUnPause();
 		// Both audio channels are unpaused here because the level opens with time frozen.

@@ -122,6 +122,7 @@ public class MainControl1 : MonoBehaviour {
 			if (GUILayout.Button(playBtn,msgBtnStyle,opBoard)) {
 				Time.timeScale = 0.8f;
 				START = false;
+				PAUSE = false;
 				carScript.audioUnPause();
 				// Only the start menu also resumes the second audio channel. The pause menu
 				// resumes only the first.
@@ -164,7 +165,7 @@ public class MainControl1 : MonoBehaviour {
 			GUILayout.EndHorizontal();
 			GUILayout.Space(20);
 			GUILayout.EndArea();
-			PauseMianBan.gameObject.SetActive(true);
+			PauseMianBan.gameObject.SetActive(PAUSE);
 		}
 		
 		if(END) {
@@ -287,6 +288,7 @@ public class MainControl1 : MonoBehaviour {
 			// This rounds to one decimal for display. For example, 5.27 becomes 5.3 and 7.96
 			// becomes 8, which then gets padded to "08.0".
 			seconds = Mathf.Round(seconds * 10) / 10;
+			if (seconds >= 60f) { minutes++; seconds = 0f; }
 			secondsDisp = seconds.ToString ();
 			// A leading zero keeps the seconds two digits wide, so 2 minutes 5.3 seconds shows as
 			// "2:05.3".

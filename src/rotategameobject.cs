@@ -16,7 +16,7 @@ public class RotateGameObject : MonoBehaviour {
 		if (local){
 			// Local mode spins only about the object's own up axis using rot_speed_x, and the y
 			// and z speeds are ignored.
-			transform.RotateAroundLocal(transform.up,Time.fixedDeltaTime*rot_speed_x);
+			transform.RotateAroundLocal(Vector3.up,Time.fixedDeltaTime*rot_speed_x);
 
 		}else{
 			// Speeds are degrees per second, scaled by the fixed step since this runs in

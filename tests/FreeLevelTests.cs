@@ -22,7 +22,7 @@ public class FreeLevelTests : Game {
 		Assert.Contains("Box Game paused", Gui());
 		Assert.Equal((0f, 30f, 0f), (Time.timeScale, car.wfl.brakeTorque, car.wfl.motorTorque));
 		Do("tap playBtn", "frames 1");
-		Assert.Equal((0.8f, 30f), (Time.timeScale, car.wfl.motorTorque));
+		Assert.Equal((0.8f, 30f, false), (Time.timeScale, car.wfl.motorTorque, Shown("PausePanel")));
 		Do("enter car FAIL", "frames 1");
 		Assert.Contains("Box You have crashed", Gui());
 		Assert.Equal(90f, car.wfl.brakeTorque);
@@ -40,6 +40,7 @@ public class FreeLevelTests : Game {
 		Assert.Contains("Box Have fun", Gui());
 		Assert.DoesNotContain("Box Game paused", Gui());
 		Do("tap playBtn");
+		Assert.False(MainControl.PAUSE);
 		MainControl.END = true;
 		Do("key Escape");
 		Assert.Equal(new[] { "Box Stage complete, good job", "Button replayBtn", "Button nextBtn", "Button closeBtn" }, Gui().Skip(1).Take(4));

@@ -24,12 +24,12 @@ public class LevelNTests : Game {
 		Do("click GameControl startLevel", "enter wp1 playerCar");
 		Assert.True(Shown("wp2"));
 		Assert.False(Shown("wp1") || Get<AudioSource>("sndWP").isPlaying);
-		Do("click btnFW OnPointerDown", "frames 20");
+		Do("click btnFW OnPointerDown", "frames 25");
 		Assert.InRange(gc.IFW, 0.5f, 0.7f);
 		Do("frames 20");
 		Assert.Equal(1f, gc.IFW);
 		Assert.Equal(1f, Get<Rigidbody>("playerCar").force.z);
-		Do("click btnFW OnPointerUp", "frames 40");
+		Do("click btnFW OnPointerUp", "frames 50");
 		Assert.Equal((0f, 0f), (gc.IFW, Get<Rigidbody>("playerCar").force.z));
 		Do("key Escape");
 		Assert.Equal((0f, true, false), (Time.timeScale, Shown("pnlPause"), gc.plrCar.sndEngine.isPlaying));
@@ -48,7 +48,7 @@ public class LevelNTests : Game {
 	public void A_racing_level_counts_its_time_and_a_better_one_is_a_record() {
 		Stage(2, false);
 		Assert.Equal("Complete the obstacle course as quick as you can", Text("txtStart"));
-		Do("click GameControl startLevel", "frames 42");
+		Do("click GameControl startLevel", "frames 52");
 		Assert.Equal("0:01.0", Text("txtTime"));
 		Pass(4);
 		Assert.Equal(("Stage complete", 2), (Text("txtFinish"), PlayerPrefs.GetInt("lastLvlN")));
@@ -61,8 +61,10 @@ public class LevelNTests : Game {
 		Pass(4);
 		Assert.Equal("New stage record", Text("txtFinish"));
 		Assert.True(PlayerPrefs.GetFloat("lvlTimeN2") < first);
-		Do("click GameControl quitLevel", "frames 2");
+		Do("key Escape", "click GameControl quitLevel", "frames 2");
 		Assert.Equal("menu", Host.scene);
+		Stage(1);
+		Assert.Equal(0.8f, Time.timeScale);
 	}
 
 	[Fact]
@@ -75,10 +77,10 @@ public class LevelNTests : Game {
 		Do("click GameControl replayLevel", "frames 2");
 		left = Get<UIButton>("btnL");
 		Assert.Equal((15f, 5f), (left.inputSensitivity, left.returnSensitivity));
-		Do("click btnL OnPointerDown", "frames 4");
+		Do("click btnL OnPointerDown", "frames 5");
 		Assert.Equal(1f, GameControl.gc.IL);
-		Do("click btnL OnPointerUp", "frames 5");
-		Assert.InRange(GameControl.gc.IL, 0.49f, 0.51f);
+		Do("click btnL OnPointerUp", "frames 10");
+		Assert.InRange(GameControl.gc.IL, 0.19f, 0.21f);
 	}
 
 	[Fact]

@@ -27,7 +27,7 @@ public class LevelTests : Game {
 		Stage(1, false);
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal("Complete the obstacle course as quick as you can", Text("txtStart"));
-		Do("click GENERAL start_play", "frames 50");
+		Do("key Escape", "click GENERAL start_play", "frames 50");
 		Assert.Equal((0.8f, "0:01.0"), (Time.timeScale, Text("txtTime")));
 		Assert.False(Shown("StartPanel"));
 		Assert.True(car.audio.isPlaying);
@@ -168,7 +168,7 @@ public class LevelTests : Game {
 		Do("tilt 0.3", "frames 1");
 		Assert.Equal((9.6f, 9.6f), (car.wfl.steerAngle, car.wfr.steerAngle));
 		Do("tilt -0.5", "frames 1");
-		Assert.Equal(-21f, car.wfl.steerAngle);
+		Assert.Equal((-21f, -21f), (car.wfl.steerAngle, car.wfr.steerAngle));
 	}
 
 	[Fact]
@@ -203,6 +203,11 @@ public class LevelTests : Game {
 		Assert.Equal((0.5f, 31f), (car.extraSpeed, car.wfl.motorTorque));
 		Assert.False(Shown("puBoost") || Shown("puSpeed") || Shown("puTorque"));
 		Assert.True(Shown("pdBoost"));
+		(car.onIce, car.torque) = (true, 300);
+		Do("enter car pdBoost", "frames 1");
+		Assert.Equal(450, car.torque);
+		Do("frames 130");
+		Assert.Equal(300, car.torque);
 	}
 
 	[Fact]
@@ -320,6 +325,9 @@ public class LevelTests : Game {
 		car.rigidbody.velocity = new Vector3(0, 0, 4);
 		Do("frames 1");
 		Assert.Equal(0f, car.rigidbody.torque.magnitude);
+		car.rigidbody.velocity = new Vector3(0, 0, 6);
+		Do("click GENERAL pauseBtnEvent", "frames 1");
+		Assert.Equal(0f, car.rigidbody.torque.magnitude);
 	}
 
 	[Fact]
@@ -347,11 +355,12 @@ public class LevelTests : Game {
 		Assert.Equal((-0.5f, 1.5f), (low, high), new Near());
 		Assert.Equal((-2f, 80f), (bob.transform.position.x, bob.transform.position.z));
 		Transform spin = GameObject.Find("puBoost").transform, local = GameObject.Find("puSpeed").transform;
-		(spin.rotation, local.rotation) = (Quaternion.identity, Quaternion.identity);
+		(spin.rotation, local.rotation) = (Quaternion.identity, Quaternion.Euler(0, 0, 90));
 		(local.GetComponent<RotateGameObject>().local, local.GetComponent<RotateGameObject>().rot_speed_x) = (true, 1);
 		Do("frames 10");
 		Assert.Equal((0f, 18f, 0f), (spin.eulerAngles.x, spin.eulerAngles.y, spin.eulerAngles.z), new Near());
-		Assert.Equal((0f, 11.46f, 0f), (local.eulerAngles.x, local.eulerAngles.y, local.eulerAngles.z), new Near());
+		Assert.Equal((-1f, 0f, 0f), (local.up.x, local.up.y, local.up.z), new Near());
+		Assert.Equal((0f, 0.2f, 0.98f), (local.forward.x, local.forward.y, local.forward.z), new Near());
 	}
 
 	[Fact]
