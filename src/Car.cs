@@ -21,7 +21,7 @@ public class Car : MonoBehaviour {
     public Transform centerOfMass;
 
     float speed;
-    float speed2;
+    float absSpeed;
 
     public bool FW;
     public bool BW;
@@ -60,12 +60,12 @@ public class Car : MonoBehaviour {
     }
     public void audioUnPause2()
     {
-           StartCoroutine(aup2());
+           StartCoroutine(audioUnPauseDelayed());
     }
     /// <summary>
     /// Resumes engine audio after a 0.5 s delay, not at once as audioUnPause does.
     /// </summary>
-    IEnumerator aup2()
+    IEnumerator audioUnPauseDelayed()
     {
            yield return new WaitForSeconds(0.5f);
            audio.Play();
@@ -229,7 +229,7 @@ public class Car : MonoBehaviour {
     /// <summary>
     /// Ice divides grip by ten; sideways stiffness is forward/1.5, so 0.24 becomes 0.16.
     /// </summary>
-    void SetStifness(float stf) {
+    void SetStiffness(float stf) {
         if (onIce) {
             stf /= 10;
         }
@@ -248,7 +248,7 @@ public class Car : MonoBehaviour {
         wrr.sidewaysFriction = tmp;
     }
 
-    void SetStifnessDual(float stFW, float stSW) {
+    void SetStiffnessDual(float stFW, float stSW) {
         WheelFrictionCurve tmp;
         tmp = wfl.forwardFriction;
         tmp.stiffness = stFW;
@@ -276,7 +276,7 @@ public class Car : MonoBehaviour {
         // Uses the child's local position, so the marker must sit directly under the car.
         rigidbody.centerOfMass = centerOfMass.localPosition;
 
-        // Update overwrites stiffness every frame through SetStifness; the other curve fields set
+        // Update overwrites stiffness every frame through SetStiffness; the other curve fields set
         // here persist.
         wfc.extremumSlip = 1;
         wfc.extremumValue = 1000;
@@ -306,7 +306,7 @@ public class Car : MonoBehaviour {
         TL = false;
         BR = false;
 
-        // Ice uses ten times the base torque, while SetStifness divides grip by ten there.
+        // Ice uses ten times the base torque, while SetStiffness divides grip by ten there.
         if (onIce) {
             torque = 300;
         } else {
@@ -331,30 +331,30 @@ public class Car : MonoBehaviour {
     void Update () {
         // Wheel rpm to speed: 1000 rpm gives 1000*0.188*3.14*60/1000 = 35.4.
         speed = (wrl.rpm * ( 0.188f ) * 3.14f);
-        speed2 = (wrl.rpm * ( 0.188f ) * 3.14f);
+        absSpeed = (wrl.rpm * ( 0.188f ) * 3.14f);
         speed = speed * 60 / 1000;
-        speed2 = speed2 * 60 / 1000;
+        absSpeed = absSpeed * 60 / 1000;
         // Reversing faster than 5 turns the camera round by 180.
         if (speed < -5) {
             CameraSwingman.angleAdjust = 180;
         } else {
             CameraSwingman.angleAdjust = 0;
         }
-        // Subtracting 2*speed from a negative value makes speed2 its absolute value, used for
+        // Subtracting 2*speed from a negative value makes absSpeed its absolute value, used for
         // engine sound.
-        if (speed2 < 0f) {
-            speed2 -= 2 * speed;
+        if (absSpeed < 0f) {
+            absSpeed -= 2 * speed;
         }
 
         // Grip falls linearly from 1 at speed 1 to 0.24 at 7 (1 - 0.1085714*7); at 4 it is 0.566.
         if (rigidbody.velocity.magnitude > 7) {
-            SetStifness(0.24f);
+            SetStiffness(0.24f);
         }
         else if (rigidbody.velocity.magnitude > 1) {
-            SetStifness((-0.1085714f * (rigidbody.velocity.magnitude)) + 1f);
+            SetStiffness((-0.1085714f * (rigidbody.velocity.magnitude)) + 1f);
         }
         else {
-            SetStifness(1f);
+            SetStiffness(1f);
         }
 
         if (MainControl.FAIL || MainControl.END) {
@@ -452,18 +452,18 @@ public class Car : MonoBehaviour {
 
         // Engine sound is silent below 2, and pitch rises linearly from 0.6 at 1 to 1.0 at 10 (5.5
         // gives 0.8).
-        if (speed2 < 2) {
+        if (absSpeed < 2) {
             audiosource.volume = 0;
         } else {
             audiosource.volume = 0.3f;
         }
 
-        if (speed2 < 1) {
+        if (absSpeed < 1) {
             audiosource.pitch = 0.6f;
         }
-        else if (speed2 > 1 && speed2 < 10) {
-            audiosource.pitch = ((0.4f / 9.0f) * speed2) + (0.6f - (0.4f / 9.0f));
-        } else if (speed2 > 10) {
+        else if (absSpeed > 1 && absSpeed < 10) {
+            audiosource.pitch = ((0.4f / 9.0f) * absSpeed) + (0.6f - (0.4f / 9.0f));
+        } else if (absSpeed > 10) {
             audiosource.pitch = 1.0f;
         }
 
